@@ -166,8 +166,9 @@ public static class GameScene
                 cell.transform.position = new Vector3(x * 7, y * 7, 0);
                 Box(cell, 7, CellsLayer);
                 GameObject visual = Make("Visual", cell.transform, typeof(SpriteRenderer));
+                Color basic = visual.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0.2f);
                 cell.AddComponent<CellScript>().Set("canvasForShop", shopCanvas.gameObject).Set("cellManager", cellManager).Set("visualCell", visual)
-                    .Set("alphaHighlight", new Color(1, 1, 1, 0.5f)).Set("basic", new Color(1, 1, 1, 0.2f)).Set("visualRenderer", visual.GetComponent<SpriteRenderer>())
+                    .Set("alphaHighlight", new Color(1, 1, 1, 0.5f)).Set("basic", basic).Set("visualRenderer", visual.GetComponent<SpriteRenderer>())
                     .buildable = !resources.Any(r => r.x == x && r.y == y);
             }
         foreach (var (x, y, prefab) in resources)

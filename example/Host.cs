@@ -121,6 +121,7 @@ public class Host
         var resources = Object.FindObjectsByType<Tree>(FindObjectsSortMode.None).Cast<Component>()
             .Concat(Object.FindObjectsByType<Stone>(FindObjectsSortMode.None)).Concat(Object.FindObjectsByType<Iron>(FindObjectsSortMode.None));
         screen.AppendLine("resources: " + string.Join(", ", resources.Select(r => $"{r.GetType().Name} {Cell(r.transform.position)}")));
+        if (GameObject.Find("Sword") is GameObject sword) screen.AppendLine($"sword at {(Vector2)sword.transform.position}");
         BuildingManager buildingManager = Object.FindAnyObjectByType<BuildingManager>();
         if (buildingManager != null && buildingManager.isBuildingMode)
             screen.AppendLine($"building mode: preview {buildingManager.currentPreview.color} at {Cell(buildingManager.currentPreview.transform.position)}");

@@ -10,8 +10,7 @@ public class Building : MonoBehaviour
 {
     public int level = 1;
     /// <summary>
-    /// Set by BuildingManager at placement to the count of buildings placed before it. Update uses
-    /// it to remove this building's entry from allBuildings on death.
+    /// Set by BuildingManager at placement to the count of buildings placed before it.
     /// </summary>
     public int indexBuilding;
 
@@ -158,7 +157,7 @@ public class Building : MonoBehaviour
         // more.
         if (hpNow <= 0)
         {
-            FindAnyObjectByType<BuildingManager>().allBuildings.RemoveAt(indexBuilding);
+            FindAnyObjectByType<BuildingManager>().allBuildings.RemoveAll(entry => entry.building == this);
             Destroy(gameObject);
         }
 
@@ -444,6 +443,7 @@ public class Building : MonoBehaviour
             nearestCell.occupied = false;
             nearestCell.visualRenderer.enabled = true;
         }
+        FindAnyObjectByType<BuildingManager>().allBuildings.RemoveAll(entry => entry.building == this);
         Destroy(this.gameObject);
 
     }
@@ -457,7 +457,7 @@ public class Building : MonoBehaviour
         if (openUpgrade)
         {
             canvasForUpgrade.gameObject.SetActive(true);
-            StartCoroutine(WaitToCLose());
+            StartCoroutine("WaitToCLose");
         }
         else 
         {
@@ -471,6 +471,7 @@ public class Building : MonoBehaviour
     {
         yield return new WaitForSeconds(timeToClose);
         canvasForUpgrade.gameObject.SetActive(false);
+        openUpgrade = false;
     }
     /// <summary>
     /// Iron, money, wood and stone are credited at once. Trust buildings return here with nothing
