@@ -208,13 +208,12 @@ public class PlayerController : MonoBehaviour
                 Debug.Log("1");
                 building.MouseRightClick();
             }
+        }
 
 
             
         
             
-        // This and everything below, including zoom and the Escape toggle, sit inside the
-        // non-attack branch, so none of it runs while attack mode is on.
         textMoney.text = moneyNow.ToString();
         textForTree.text = treeNow.ToString();
         textWood.text = woodNow.ToString();
@@ -268,13 +267,13 @@ public class PlayerController : MonoBehaviour
                 fon.UnPause();
             }
         }
-        }
     }
 
 
     public void Restart()
     {
         // Loads build index 0, so the game scene must be first in the build list.
+        Time.timeScale = 1;
         UnityEngine.SceneManagement.SceneManager.LoadScene(0);
     }
 
