@@ -244,11 +244,11 @@ public class PlayerController : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Escape))
         {
 
-            openPause = !openPause;
-            canvasForLive.gameObject.SetActive(!openPause);
-            canvasForPause.gameObject.SetActive(openPause);
+            pause = !pause;
+            canvasForLive.gameObject.SetActive(!pause);
+            canvasForPause.gameObject.SetActive(pause);
 
-            if (openPause)
+            if (pause)
             {
                 buildingManager.enabled = false;
                 // timeScale 0 also halts every WaitForSeconds coroutine, including attack
