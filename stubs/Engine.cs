@@ -17,7 +17,6 @@ namespace UnityEngine
         public static float deltaTime;
         public static int frameCount;
         internal static double elapsed;
-        public static float time => (float)elapsed;
     }
 
     public static class Debug
