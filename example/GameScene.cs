@@ -235,9 +235,8 @@ public static class GameScene
     {
         GameObject root = Make(name, null, typeof(SpriteRenderer), typeof(Animator));
         Building building = root.AddComponent<Building>();
-        GameObject box = Make("Box", root.transform);
-        box.tag = "Building";
-        Box(box, 6, BuildingLayer, true);
+        root.tag = "Building";
+        Box(root, 6, BuildingLayer, true);
         GameObject upgrade = Ui("CanvasForUpgrade", root.transform, 0, 0, false, typeof(Canvas));
         Text("Upgrade", upgrade.transform, "Upgrade");
         Text("Delete", upgrade.transform, "Delete");

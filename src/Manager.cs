@@ -87,7 +87,7 @@ public class Manager : MonoBehaviour
 
         if (hit != null)
         {
-            Building building = hit.GetComponentInParent<Building>();
+            Building building = hit.GetComponent<Building>();
             if (building != null)
             {
                 return building;

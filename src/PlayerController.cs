@@ -244,11 +244,11 @@ public class PlayerController : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Escape))
         {
 
-            pause = !pause;
-            canvasForLive.gameObject.SetActive(!pause);
-            canvasForPause.gameObject.SetActive(pause);
+            openPause = !pause;
+            canvasForLive.gameObject.SetActive(!openPause);
+            canvasForPause.gameObject.SetActive(openPause);
 
-            if (pause)
+            if (openPause)
             {
                 buildingManager.enabled = false;
                 // timeScale 0 also halts every WaitForSeconds coroutine, including attack
