@@ -33,12 +33,6 @@ public class ActivemapAndSound : MonoBehaviour
         {
             map.SetActive(true);
         }
-        if (pauseScript.changeMusic)
-        {
-            fon.Play();
-
-            pauseScript.changeMusic = false;
-        }
         // Audio objects are only switched on here, never off.
         if (pauseScript.playingFon)
         {
@@ -47,6 +41,12 @@ public class ActivemapAndSound : MonoBehaviour
         if (pauseScript.playingSound)
         {
             sound.gameObject.SetActive(true);
+        }
+        if (pauseScript.changeMusic)
+        {
+            fon.Play();
+
+            pauseScript.changeMusic = false;
         }
     }
 

@@ -353,7 +353,7 @@ public class Building : MonoBehaviour
         {
             textForProfit.text = profit.ToString();
         }
-        // Only one house flag pays out. Delete takes this same bonus back for a level 2 house.
+        // Only one house flag pays out. Delete takes this same bonus back for a level 2 or 3 house.
         if (house1)
         {
             playerController.trustNow += increaseTrustAfterUgrade1;
@@ -401,7 +401,7 @@ public class Building : MonoBehaviour
             {
                 playerController.trustNow -= 5;
             }
-            else if (level == 2)
+            else if (level >= 2)
             {
                 playerController.trustNow -= 5;
                 playerController.trustNow -= increaseTrustAfterUgrade1;
@@ -414,7 +414,7 @@ public class Building : MonoBehaviour
             {
                 playerController.trustNow -= 6.25f;
             }
-            else if (level == 2)
+            else if (level >= 2)
             {
                 playerController.trustNow -= 6.25f;
                 playerController.trustNow -= increaseTrustAfterUgrade23;
@@ -427,7 +427,7 @@ public class Building : MonoBehaviour
             {
                 playerController.trustNow -= 7.5f;
             }
-            else if (level == 2)
+            else if (level >= 2)
             {
                 playerController.trustNow -= 7.5f;
                 playerController.trustNow -= increaseTrustAfterUgrade4;

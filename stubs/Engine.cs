@@ -150,8 +150,13 @@ namespace UnityEngine
 
         public bool isPlaying => playing && !paused && enabled && gameObject.activeInHierarchy;
 
+        /// <summary>
+        /// Like the engine, a live source that is off or on an inactive object ignores Play. Before the
+        /// scene goes live, Play stands for Play On Awake.
+        /// </summary>
         public void Play()
         {
+            if (gameObject.live && (!enabled || !gameObject.activeInHierarchy)) return;
             playing = true;
             paused = false;
             played.Add($"{name}: {clip?.name}");

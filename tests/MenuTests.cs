@@ -62,9 +62,11 @@ public class MenuTests : GameTest
 
         Do("key Escape", "press Pause OpenSettings", "set SliderSound 0.8", "press Toggle ChangeToggler");
         Assert.True(Shown("Toggle").GetComponent<Animator>().GetBool("On"));
+        Do("set SliderVolume 0.01", "set SliderVolume 0.5", "press Toggle2 ChangeToggler");
         Do("press Pause CloseSettings", "press Pause Leavepause");
         Assert.NotNull(Shown("Map"));
         Assert.True(sound.gameObject.activeSelf);
+        Assert.Equal(("Music: FGM", true), (AudioSource.played.Last(), music.isPlaying));
     }
 
     [Fact]
