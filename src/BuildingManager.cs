@@ -113,8 +113,6 @@ public class BuildingManager : MonoBehaviour
 
         currentPreview.gameObject.transform.position = placePosition;
 
-        SpriteRenderer spriteRenderer = currentPreview.GetComponent<SpriteRenderer>();
-
         if (nearestCeell != null)
         {
             if (nearestCeell.occupied == false && nearestCeell.buildable == true)
@@ -133,11 +131,11 @@ public class BuildingManager : MonoBehaviour
 
         if (canBuild && !haventMoney)
         {
-            spriteRenderer.color = Color.green;
+            currentPreview.color = Color.green;
         }
         else if (!canBuild || haventMoney)
         {
-            spriteRenderer.color = Color.red;
+            currentPreview.color = Color.red;
         }
 
         // The left click is refused while haventMoney is set. The right click cancels and refunds.
@@ -178,8 +176,7 @@ public class BuildingManager : MonoBehaviour
 
     private void TryBuild(Vector2Int gridPosition)
     {
-        CellScript nearestCell = null;
-        nearestCell = cellManager.RaycastToCell(Input.mousePosition);
+        CellScript nearestCell = cellManager.RaycastToCell(Input.mousePosition);
 
         // The cell is checked again at click time, so a cell taken since the last Update is
         // refused.

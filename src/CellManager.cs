@@ -18,12 +18,9 @@ public class CellManager : MonoBehaviour
     
     void Start()
     {
-        CellScript[] tempmassive;
-        
         // Only cells that exist at Start are collected. Cells created later are never
         // unhighlighted.
-        tempmassive = FindObjectsByType<CellScript>(FindObjectsSortMode.None);
-        allCels.AddRange(tempmassive);
+        allCels.AddRange(FindObjectsByType<CellScript>(FindObjectsSortMode.None));
     }
 
     

@@ -90,7 +90,6 @@ public class EnemyController : MonoBehaviour
         transform.position = Vector2.MoveTowards(transform.position, nearestBuilding.gameObject.transform.position, speedEnemy * Time.deltaTime);
 
         Vector3 nearestBuildingPosition = nearestBuilding.gameObject.transform.position;
-        Vector3 currentRotation = transform.rotation.eulerAngles;
 
         // The 0.1 dead zone stops the sprite flipping every frame when the enemy is straight above
         // or below its target.

@@ -110,10 +110,6 @@ public class PlayerController : MonoBehaviour
     }
     private void LateUpdate()
     {
-        // Получаем вектор для ограничения позиции камеры
-        float camH = Camera.main.orthographicSize;
-        float camW = Camera.main.aspect * camH;
-
         //Вычисляем границы для тайлмапа
         Vector3 pos = Camera.main.transform.position;
         // These bounds apply to the camera centre only and ignore zoom, so at orthographicSize 10
