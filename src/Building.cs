@@ -457,17 +457,17 @@ public class Building : MonoBehaviour
         if (openUpgrade)
         {
             canvasForUpgrade.gameObject.SetActive(true);
-            StartCoroutine("WaitToCLose");
+            StartCoroutine("WaitToClose");
         }
         else 
         {
             canvasForUpgrade.gameObject.SetActive(false);
-            StopCoroutine("WaitToCLose");
+            StopCoroutine("WaitToClose");
         }
       
     }
 
-    private IEnumerator WaitToCLose()
+    private IEnumerator WaitToClose()
     {
         yield return new WaitForSeconds(timeToClose);
         canvasForUpgrade.gameObject.SetActive(false);

@@ -49,7 +49,7 @@ public class BuildingManager : MonoBehaviour
     public int moneyInZalog;
 
     private bool canHighlight = true;
-    private int s;
+    private int highlightCount;
     private int numberBuilding;
 
 
@@ -74,23 +74,23 @@ public class BuildingManager : MonoBehaviour
         Vector2Int gridMousePosition = cellManager.WorldToGridPosition(mousePosition);
         Vector3 placePosition = cellManager.GridToWorldPosition(gridMousePosition);
 
-        CellScript nearestCeell = cellManager.RaycastToCell(Input.mousePosition);
+        CellScript nearestCell = cellManager.RaycastToCell(Input.mousePosition);
 
 
-        if (nearestCeell != null)
+        if (nearestCell != null)
         {
             // Highlights only when the cell's position matches the snapped grid point under the
             // cursor.
-            if (nearestCeell.gameObject.transform.position.Equals(placePosition))
+            if (nearestCell.gameObject.transform.position.Equals(placePosition))
             {
-                if (nearestCeell.basicColor == true)
+                if (nearestCell.basicColor == true)
                 {
-                    s += 1;
-                    nearestCeell.Highlight();
+                    highlightCount += 1;
+                    nearestCell.Highlight();
                 }
             }
         }
-        else if (nearestCeell == null)
+        else if (nearestCell == null)
         {
             canHighlight = true;
             cellManager.AllUnhighlight();
@@ -99,10 +99,10 @@ public class BuildingManager : MonoBehaviour
 
         // Keeps at most one cell highlighted. A second fresh highlight clears them all, and the
         // hovered cell lights up again next frame.
-        if (s > 1)
+        if (highlightCount > 1)
         {
             cellManager.AllUnhighlight();
-            s = 0;
+            highlightCount = 0;
         }
         // While the pointer is over UI or the shop is open, the preview, colour and clicks are all
         // left untouched.
@@ -113,9 +113,9 @@ public class BuildingManager : MonoBehaviour
 
         currentPreview.gameObject.transform.position = placePosition;
 
-        if (nearestCeell != null)
+        if (nearestCell != null)
         {
-            if (nearestCeell.occupied == false && nearestCeell.buildable == true)
+            if (nearestCell.occupied == false && nearestCell.buildable == true)
             {
                 canBuild = true;
             }
@@ -124,7 +124,7 @@ public class BuildingManager : MonoBehaviour
                 canBuild = false;
             }
         }
-        else if (nearestCeell == null)
+        else if (nearestCell == null)
         {
             canBuild = false;
         }

@@ -24,7 +24,7 @@ public class EnemyController : MonoBehaviour
     [SerializeField] private BoxCollider2D boxCollider1;
     [SerializeField] private BoxCollider2D boxCollider2;
 
-    int k;
+    int searchStart;
 
 
     void Start()
@@ -55,8 +55,9 @@ public class EnemyController : MonoBehaviour
         {
             if (buildingManager.allBuildings.Count > 0)
             {
-                // k is left at its default of 0, so the search starts from the first entry.
-                nearestBuilding = buildingManager.allBuildings[k].building;
+                // searchStart is left at its default of 0, so the search starts from the first
+                // entry.
+                nearestBuilding = buildingManager.allBuildings[searchStart].building;
 
 
                 // If that entry's building is already destroyed, the search is tried again next
@@ -64,7 +65,7 @@ public class EnemyController : MonoBehaviour
                 if (nearestBuilding == null)
                     return;
 
-                nearestDistance = (transform.position - buildingManager.allBuildings[k].position).sqrMagnitude;
+                nearestDistance = (transform.position - buildingManager.allBuildings[searchStart].position).sqrMagnitude;
 
                 // Starts at 1 because entry 0 already seeds the search. Uses the positions stored
                 // at placement.

@@ -81,10 +81,10 @@ public class PlayerController : MonoBehaviour
         animatorForSword.ResetTrigger("Click");
         animatorForSword.SetTrigger("Click");
         yield return new WaitForSeconds(timeAnim);
-        foreach (var i in enemys)
+        foreach (var enemy in enemys)
         {
-            i.hpNow -= damageNow;
-            i.Hit();
+            enemy.hpNow -= damageNow;
+            enemy.Hit();
         }
         yield return new WaitForSeconds(timeToKick);
         

@@ -24,11 +24,11 @@ public class SpawnBioms : MonoBehaviour
     {
         // Collects the non-buildable cells once. cellManager.allCels must already be filled when
         // this Start runs.
-        foreach (var i in cellManager.allCels)
+        foreach (var cell in cellManager.allCels)
         {
-            if (!i.buildable)
+            if (!cell.buildable)
             {
-                cellScripts.Add(i);
+                cellScripts.Add(cell);
             }
         }
     }
